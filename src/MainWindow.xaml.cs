@@ -155,7 +155,7 @@ namespace MouseJoy
             joystick.SetAxis(16384, rID, HID_USAGES.HID_USAGE_RZ);
             joystick.SetAxis(16384, rID, HID_USAGES.HID_USAGE_SL0);
             joystick.SetAxis(16384, rID, HID_USAGES.HID_USAGE_SL1);
-            joystick.SetAxis(16384, rID, HID_USAGES.HID_USAGE_SL1);
+            joystick.SetAxis(16384, rID, HID_USAGES.HID_USAGE_WHL);
             joystick.SetAxis(16384, rID, HID_USAGES.HID_USAGE_POV);
 
         }
