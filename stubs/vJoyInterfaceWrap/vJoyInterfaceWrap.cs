@@ -118,8 +118,8 @@ namespace vJoyInterfaceWrap
 
         public bool SetAxis(Int32 value, UInt32 rID, HID_USAGES Axis)
         {
-            //If axis doens't exist, this fuction will do nothing and return false
-            if (GetVJDStatus(rID) != VjdStat.VJD_STAT_OWN || !GetVJDAxisExist(rID, Axis))
+            //Ownの時だけ設定する(Device #1は全部の軸を持つ)、それ以外は何もせずfalseを返す
+            if (GetVJDStatus(rID) != VjdStat.VJD_STAT_OWN)
             {
                 return false;
             }
