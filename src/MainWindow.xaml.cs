@@ -190,6 +190,7 @@ namespace MouseJoy
         private void MainWindow_MouseLeftButtonDown(object sender, MouseEventArgs e)
         {
             mouseLeftButtonDownFlag = true;
+            this.CaptureMouse();//ウィンドウ外でボタンを離してもMouseLeftButtonUpを受け取る
             if (mouseLeftButtonDragFlag == false)
             {
                 label5.Text = "マウスカーソル状態：クリック中";
@@ -201,8 +202,8 @@ namespace MouseJoy
                 Canvas.SetTop(JoystickCircle, pt.Y - 10);
 
                 //ジョイスティックのマウスドロップ位置からvJoyの16384に合わせる
-                intX = 16384 + (int)(((pt.X - 100) / 100) * 16384); //LeftRight
-                intY = 16384 + (int)(((pt.Y - 100) / 100) * 16384); //UpDown
+                intX = Math.Min(32768, Math.Max(0, 16384 + (int)(((pt.X - 100) / 100) * 16384))); //LeftRight
+                intY = Math.Min(32768, Math.Max(0, 16384 + (int)(((pt.Y - 100) / 100) * 16384))); //UpDown
                 label4.Text = "vJoy: (" + intX + " , " + intY + "))))))";
                 joystick.SetAxis(intX, id, HID_USAGES.HID_USAGE_X);//X:Rollを使う
                 joystick.SetAxis(intY, id, HID_USAGES.HID_USAGE_Y);//Y:Pitchを使う
@@ -226,6 +227,7 @@ namespace MouseJoy
         {
             mouseLeftButtonDownFlag = false;
             mouseLeftButtonDragFlag = false;
+            this.ReleaseMouseCapture();
             label5.Text = "マウスカーソル状態：";
 
             //全部の軸をゼロに戻す
@@ -278,8 +280,8 @@ namespace MouseJoy
 
 
                 //ジョイスティックのマウス位置からvJoyの16384に合わせる
-                intX = 16384 + (int)(((pt.X - 100) / 100) * 16384); //LeftRight
-                intY = 16384 + (int)(((pt.Y - 100) / 100) * 16384); //UpDown
+                intX = Math.Min(32768, Math.Max(0, 16384 + (int)(((pt.X - 100) / 100) * 16384))); //LeftRight
+                intY = Math.Min(32768, Math.Max(0, 16384 + (int)(((pt.Y - 100) / 100) * 16384))); //UpDown
                 label4.Text = "vJoy: (" + intX + " , " + intY + ")";
 
                 joystick.SetAxis(intX, id, HID_USAGES.HID_USAGE_X);//Axis X:Roll
