@@ -173,7 +173,7 @@ namespace MouseJoy
             joystick.SetAxis(16384, rID, HID_USAGES.HID_USAGE_POV);
 
         }
-        private void myVJoyAxisResetExceptZXZ(uint rID)
+        private void myVJoyAxisResetExceptZRZ(uint rID)
         {
           
             //AXIS_ID{X=0x30, Y=0x31, Z=0x32, RX=0x33, RY=0x34, RZ=0x35, SL0=0x36, SL1=0x37, WHL=0x38, POV=0x39 
